@@ -146,13 +146,9 @@ namespace Tanx {
      
             graphics.GraphicsDevice.Clear(Color.Black);
 
-            // SaveState restores the device state at End, so the wrap addressing set next does not
-            // carry over into the particle pass.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend,SpriteSortMode.Deferred, SaveStateMode.SaveState, eye.Mat);
-            // Wrap addressing must be set after Begin, because Begin applies its own sampler
-            // state.
-            graphics.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            graphics.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            // Wrap addressing, given to Begin, tiles the floor's source rectangle; it holds for this
+            // batch only, so it does not carry over into the particle pass.
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.LinearWrap, null, null, null, eye.Mat);
             arena.DrawInBatch(gameTime);
             foreach (Actor a in populus) {
                 a.DrawInBatch(gameTime);
