@@ -212,10 +212,10 @@ namespace Tanx
         public void Update(GameTime gameTime)
         {
             // Keeps one pickup in play, and a new one appears on the update after the last is
-            // removed. Its position is drawn from 0..width by 0..height, not offset by min.
+            // removed. Its position is drawn inside the arena, from min across width by height.
             if (pickups.Count < 1)
             {
-                pickups.Add(new Pickup(sim, new Vector2(VelriviaGame.Random(width), VelriviaGame.Random(height)), "pickmachinegun"));
+                pickups.Add(new Pickup(sim, min + new Vector2(VelriviaGame.Random(width), VelriviaGame.Random(height)), "pickmachinegun"));
             }
 
             for (int i = 0; i < pickups.Count; i++)

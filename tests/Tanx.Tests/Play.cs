@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
+using SlickParticles;
 using Xunit;
 
 // One MonoGame game per process: each game test runs in a child process of its own.
@@ -155,6 +156,16 @@ namespace Tanx.Tests
         public static Tank TankOf(PlayerIndex player)
         {
             return TanxGame.populus.OfType<Tank>().FirstOrDefault(t => Field<PlayerIndex>(t, "player") == player);
+        }
+
+        public static List<Pickup> Pickups
+        {
+            get { return Field<List<Pickup>>(TanxGame.Arena, "pickups"); }
+        }
+
+        public static LinkedList<Particle> Particles(ParticleManager manager, string group)
+        {
+            return Field<LinkedList<Particle>>(Field<Dictionary<string, ParticleGroup>>(manager, "groups")[group], "particles");
         }
 
         /// <summary>

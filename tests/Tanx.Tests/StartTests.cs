@@ -23,7 +23,7 @@ namespace Tanx.Tests
             Assert.Equal(new Vector2(1920, 1200), TanxGame.Arena.Max);
             Assert.Equal(5, TanxGame.populus.OfType<Spawn>().Count());
             Assert.NotNull(Play.TankOf(PlayerIndex.Two));
-            Assert.Single(Play.Field<List<Pickup>>(TanxGame.Arena, "pickups"));
+            Assert.Single(Play.Pickups);
 
             play.Button(0, Play.Back, true);
             yield return 100;
