@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using SlickParticles;
 using Xunit;
 
@@ -72,8 +73,9 @@ namespace Tanx.Tests
         public static ushort[,] Rumble = new ushort[2, 2];
 
         IntPtr[] pads = new IntPtr[2];
+        bool wholeAxisTrigger;
         IEnumerator<int> steps;
-        int wait;
+        int frame, wait;
         string failure;
 
         Play(Game game) : base(game)
@@ -86,11 +88,24 @@ namespace Tanx.Tests
                     userdata = (IntPtr)i, rumble = Marshal.GetFunctionPointerForDelegate(rumbleCallback)
                 };
                 pads[i] = SDL_JoystickOpen(SDL_JoystickAttachVirtualEx(ref desc));
+                SDL_JoystickSetVirtualAxis(pads[i], 5, 16384);
             }
         }
 
         public override void Update(GameTime gameTime)
         {
+            // A pad's values show from the game's second frame. By its version, SDL maps a virtual
+            // trigger from the whole axis or from its upper half; the lowest value is released in both.
+            if (++frame <= 2)
+            {
+                if (frame == 2)
+                {
+                    wholeAxisTrigger = GamePad.GetState(PlayerIndex.One).Triggers.Right > 0.625f;
+                    foreach (IntPtr pad in pads)
+                        SDL_JoystickSetVirtualAxis(pad, 5, short.MinValue);
+                }
+                return;
+            }
             if (wait > 0)
             {
                 wait--;
@@ -127,7 +142,7 @@ namespace Tanx.Tests
 
         public void RightTrigger(int pad, float value)
         {
-            SDL_JoystickSetVirtualAxis(pads[pad], 5, (short)(value * 32767));
+            SDL_JoystickSetVirtualAxis(pads[pad], 5, (short)(wholeAxisTrigger ? value * 65535 - 32768 : value * 32767));
         }
 
         public void Button(int pad, int button, bool down)
