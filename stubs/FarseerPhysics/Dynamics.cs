@@ -52,6 +52,7 @@ namespace FarseerGames.FarseerPhysics.Dynamics
 
         public Body CreateRectangleBody(PhysicsSimulator simulator, float width, float height, float mass)
         {
+            // A body has no shape of its own: its geoms give it one.
             return CreateCircleBody(simulator, 0, mass);
         }
     }
