@@ -116,7 +116,7 @@ namespace Tanx.Tests
 
             play.RightStick(1, Vector2.UnitX);
             yield return 60;
-            Play.SetField(arm, "ammo", 3L);
+            Play.SetField(Play.Field<Weapon>(tank, "arm"), "ammo", 3L);
             play.RightTrigger(1, 1);
             List<int> shots = new List<int>();
             for (int frame = 0; frame < 100 && shots.Count < 4; frame++)

@@ -73,7 +73,7 @@ namespace Tanx.Tests
         public static ushort[,] Rumble = new ushort[2, 2];
 
         IntPtr[] pads = new IntPtr[2];
-        bool wholeAxisTrigger;
+        bool wholeAxisTrigger, started;
         IEnumerator<int> steps;
         int frame, wait;
         string failure;
@@ -88,23 +88,24 @@ namespace Tanx.Tests
                     userdata = (IntPtr)i, rumble = Marshal.GetFunctionPointerForDelegate(rumbleCallback)
                 };
                 pads[i] = SDL_JoystickOpen(SDL_JoystickAttachVirtualEx(ref desc));
+                // Half way up the trigger's axis, to tell how SDL maps it (see Update).
                 SDL_JoystickSetVirtualAxis(pads[i], 5, 16384);
             }
         }
 
         public override void Update(GameTime gameTime)
         {
-            // A pad's values show from the game's second frame. By its version, SDL maps a virtual
-            // trigger from the whole axis or from its upper half; the lowest value is released in both.
-            if (++frame <= 2)
+            // By its version, SDL maps a virtual trigger from the whole axis or from its upper half:
+            // the value set at attach reads 0.75 or 0.5 once it shows. The lowest is released in both.
+            if (!started)
             {
-                if (frame == 2)
-                {
-                    wholeAxisTrigger = GamePad.GetState(PlayerIndex.One).Triggers.Right > 0.625f;
-                    foreach (IntPtr pad in pads)
-                        SDL_JoystickSetVirtualAxis(pad, 5, short.MinValue);
-                }
-                return;
+                float trigger = GamePad.GetState(PlayerIndex.One).Triggers.Right;
+                if (trigger == 0 && ++frame < 50)
+                    return;
+                wholeAxisTrigger = trigger > 0.625f;
+                foreach (IntPtr pad in pads)
+                    SDL_JoystickSetVirtualAxis(pad, 5, short.MinValue);
+                started = true;
             }
             if (wait > 0)
             {
