@@ -29,8 +29,10 @@ namespace Tanx.Tests
             Vector2 start = tank.Position;
             play.LeftStick(1, Vector2.UnitY);
             yield return 80;
-            Vector2 moved = tank.Position - start;
-            Assert.True(moved.Y < -50 && Math.Abs(moved.X) < -moved.Y / 4, "stick up moved the tank by " + moved);
+            // The push follows the clock's milliseconds, so how far the tank drifts while it turns
+            // depends on the time the stick is read: its heading is checked by its velocity.
+            Vector2 moved = tank.Position - start, velocity = tank.Body.LinearVelocity;
+            Assert.True(moved.Y < -50 && Math.Abs(velocity.X) < -velocity.Y / 4, "stick up moved the tank by " + moved + " at " + velocity);
             QuaternalSmoother push = Play.Field<QuaternalSmoother>(tank, "push");
             Assert.Equal(-MathHelper.PiOver2, push.Angle, 0.05);
             Vector2 behind = tank.Position - push.Vector * 30;

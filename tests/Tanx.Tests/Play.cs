@@ -23,8 +23,10 @@ namespace Tanx.Tests
     /// <summary>
     /// Runs a scenario in a child process that starts the game as Program does, with two of SDL's
     /// virtual gamepads (PlayerIndex.One and Two) attached, and steps it as a component of the game.
+    /// SDL's events and pads are pumped once a Tick, and a Tick that falls behind runs several Updates
+    /// before its one Draw: after an input is set, the scenario is held until the next Draw.
     /// </summary>
-    class Play : GameComponent
+    class Play : DrawableGameComponent
     {
         public static void Run(Scenario scenario)
         {
@@ -73,7 +75,7 @@ namespace Tanx.Tests
         public static ushort[,] Rumble = new ushort[2, 2];
 
         IntPtr[] pads = new IntPtr[2];
-        bool wholeAxisTrigger, started;
+        bool wholeAxisTrigger, started, held;
         IEnumerator<int> steps;
         int frame, wait;
         string failure;
@@ -105,8 +107,10 @@ namespace Tanx.Tests
                 wholeAxisTrigger = trigger > 0.625f;
                 foreach (IntPtr pad in pads)
                     SDL_JoystickSetVirtualAxis(pad, 5, short.MinValue);
-                started = true;
+                started = held = true;
             }
+            if (held)
+                return;
             if (wait > 0)
             {
                 wait--;
@@ -126,6 +130,11 @@ namespace Tanx.Tests
             }
         }
 
+        public override void Draw(GameTime gameTime)
+        {
+            held = false;
+        }
+
         /// <summary>
         /// Sets a stick in the game's terms: +Y is up.
         /// </summary>
@@ -133,22 +142,26 @@ namespace Tanx.Tests
         {
             SDL_JoystickSetVirtualAxis(pads[pad], 0, (short)(value.X * 32767));
             SDL_JoystickSetVirtualAxis(pads[pad], 1, (short)(-value.Y * 32767));
+            held = true;
         }
 
         public void RightStick(int pad, Vector2 value)
         {
             SDL_JoystickSetVirtualAxis(pads[pad], 2, (short)(value.X * 32767));
             SDL_JoystickSetVirtualAxis(pads[pad], 3, (short)(-value.Y * 32767));
+            held = true;
         }
 
         public void RightTrigger(int pad, float value)
         {
             SDL_JoystickSetVirtualAxis(pads[pad], 5, (short)(wholeAxisTrigger ? value * 65535 - 32768 : value * 32767));
+            held = true;
         }
 
         public void Button(int pad, int button, bool down)
         {
             SDL_JoystickSetVirtualButton(pads[pad], button, (byte)(down ? 1 : 0));
+            held = true;
         }
 
         /// <summary>
@@ -162,6 +175,7 @@ namespace Tanx.Tests
             BitConverter.GetBytes(scancode).CopyTo(ev, 16);
             BitConverter.GetBytes(keycode).CopyTo(ev, 20);
             SDL_PushEvent(ev);
+            held = true;
         }
 
         public static GameTime Elapsed(double milliseconds)
