@@ -79,7 +79,7 @@ namespace Tanx
                 foreach (Actor a in interests)
                 {
                     float dist = Vector2.DistanceSquared(a.Position, pos);
-                    if (dist > maxDistance)
+                    if (dist >= maxDistance)
                     {
                         maxDistance = dist;
                         far = a.Position;

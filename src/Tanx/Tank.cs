@@ -197,9 +197,9 @@ namespace Tanx
 
 			push.Update(gameTime);
 
-			// The force is multiplied by the millisecond part of the total game time, a value that
-			// cycles from 0 to 999.
-			bod.ApplyForce(push.Vector * push.Length * gameTime.TotalGameTime.Milliseconds);
+			// A steady force, which the physics step scales by the frame time: a full push of 500
+			// against the drag of 1 gives a top speed of 500.
+			bod.ApplyForce(push.Vector * push.Length * 500);
 
 			// engine particles
 			Vector2 perpPush = new Vector2(-push.Vector.Y, push.Vector.X);

@@ -288,8 +288,8 @@ namespace Tanx {
            
           
                 actual.Normalize();
-                angle =  (float)Math.Acos(Vector2.Dot(Vector2.UnitY,actual));
-                if(target.Y < 0)
+                angle =  (float)Math.Acos(Vector2.Dot(Vector2.UnitX,actual));
+                if(target.Y > 0)
                     angle = -angle;
                 Vector3 axis = Vector3.UnitZ;
 

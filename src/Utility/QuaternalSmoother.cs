@@ -35,10 +35,9 @@ namespace Utility
 			length = vec.Length();
 			actual.Normalize();
 
-			// The starting angle is measured from +Y, but Update measures from +X with the
-			// opposite sign, so the first frames can swing.
-			angle = (float)Math.Acos(Vector2.Dot(Vector2.UnitY, actual));
-			if (target.Y < 0)
+			// The starting angle is measured as Update measures it, so the same input does not swing.
+			angle = (float)Math.Acos(Vector2.Dot(Vector2.UnitX, actual));
+			if (target.Y > 0)
 			{
 				angle = -angle;
 			}

@@ -27,10 +27,18 @@ namespace Tanx.Tests
         {
             Tank tank = Play.TankOf(PlayerIndex.Two);
             Vector2 start = tank.Position;
+            Play.Pickups[0].Body.Position = Corner;
             play.LeftStick(1, Vector2.UnitY);
-            yield return 80;
-            // The push follows the clock's milliseconds, so how far the tank drifts while it turns
-            // depends on the time the stick is read: its heading is checked by its velocity.
+            yield return 20;
+            // A held stick pushes steadily: the tank speeds up every frame, through a whole second
+            // of the clock.
+            for (int i = 0; i < 100; i++)
+            {
+                float before = tank.Body.LinearVelocity.Length();
+                yield return 1;
+                Assert.True(tank.Body.LinearVelocity.Length() > before, "the push faltered after " + i + " frames at " + before);
+            }
+            // The tank drifts while it turns to the stick, so its heading is checked by its velocity.
             Vector2 moved = tank.Position - start, velocity = tank.Body.LinearVelocity;
             Assert.True(moved.Y < -50 && Math.Abs(velocity.X) < -velocity.Y / 4, "stick up moved the tank by " + moved + " at " + velocity);
             QuaternalSmoother push = Play.Field<QuaternalSmoother>(tank, "push");
@@ -224,6 +232,10 @@ namespace Tanx.Tests
             yield return 400;
             Assert.True(Vector2.Distance(Vector2.Transform(two.Position, eye.Mat), middle) < 1, "the last tank is not centred");
             Assert.Equal(2, eye.Mat.M11);
+            Camera snap = new Camera(1, 50);
+            snap.AddInterest(two);
+            snap.Update(null);
+            Assert.Equal(2, snap.Mat.M11);
 
             Defeat(two);
             yield return 400;

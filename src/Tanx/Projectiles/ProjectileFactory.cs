@@ -100,7 +100,7 @@ namespace Tanx.Projectiles
 			return types[name];
 		}
 
-		public static Projectile AddProjectile(Vector2 pos, Vector2 kinetic, Vector2 direction, float baseVelocity, ProjectileType pType)
+		internal static Projectile AddProjectile(Vector2 pos, Vector2 kinetic, Vector2 direction, float baseVelocity, ProjectileType pType)
 		{
 			return new Projectile(sim, pos, pType.radius, pType.mass, kinetic, direction, baseVelocity, pType.explosion);
 		}
