@@ -189,22 +189,22 @@ namespace Tanx
             // center.Y 400, height 800 and border 500 put the center at 1300, spanning 800 to
             // 1800.
             Vector2 pos = new Vector2(center.X, center.Y + height * .5f + border);
-            PhysBox top = new PhysBox(sim, pos, width + 2 * border, (float)border * 2, 1, "void");
+            PhysBox top = new PhysBox(sim, pos, width + 2 * border, border * 2, 1, "void");
             top.Body.IsStatic = true;
             walls.Add(top);
 
             pos = new Vector2(center.X, center.Y - height * .5f - border);
-            PhysBox bot = new PhysBox(sim, pos, width + 2 * border, (float)border * 2, 1, "void");
+            PhysBox bot = new PhysBox(sim, pos, width + 2 * border, border * 2, 1, "void");
             bot.Body.IsStatic = true;
             walls.Add(bot);
 
             pos = new Vector2(center.X - width * .5f - border, center.Y);
-            PhysBox lef = new PhysBox(sim, pos, (float)border * 2, height + 2 * border, 1, "void");
+            PhysBox lef = new PhysBox(sim, pos, border * 2, height + 2 * border, 1, "void");
             lef.Body.IsStatic = true;
             walls.Add(lef);
 
             pos = new Vector2(center.X + width * .5f + border, center.Y);
-            PhysBox rit = new PhysBox(sim, pos, (float)border * 2, height + 2 * border, 1, "void");
+            PhysBox rit = new PhysBox(sim, pos, border * 2, height + 2 * border, 1, "void");
             rit.Body.IsStatic = true;
             walls.Add(rit);
         }

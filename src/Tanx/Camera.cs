@@ -91,7 +91,7 @@ namespace Tanx
                 // capped at 2.
                 scaTar = VelriviaGame.Height / ((farDist + buffer) * 2f);
                 scale += spring * (scaTar - scale);
-                scale = (float)Math.Min(scale, 2f);
+                scale = Math.Min(scale, 2f);
             }
             else
                 scale = 1.0f;

@@ -12,7 +12,7 @@ namespace Tanx {
 			for(int a=0; a<10; a++) {
 				// Sparks inherit a tiny fraction of the shell's velocity plus random jitter, so
 				// the burst drifts along the shell's path.
-				TanxGame.particles.Add("flare", bod.Position, new Vector2(0.2f, 0.2f), (float)VelriviaGame.Random(0, MathHelper.TwoPi), bod.LinearVelocity*0.0002f + new Vector2((float)VelriviaGame.Random(-0.05f, 0.05f), (float)VelriviaGame.Random(-0.05f, 0.05f)), new Vector2((float)VelriviaGame.Random(-0.00001f, 0.00001f), (float)VelriviaGame.Random(-0.00001f, 0.00001f)), (float)VelriviaGame.Random(-0.005f, 0.005f), 1000, 1000);
+				TanxGame.particles.Add("flare", bod.Position, new Vector2(0.2f, 0.2f), VelriviaGame.Random(0, MathHelper.TwoPi), bod.LinearVelocity*0.0002f + new Vector2(VelriviaGame.Random(-0.05f, 0.05f), VelriviaGame.Random(-0.05f, 0.05f)), new Vector2(VelriviaGame.Random(-0.00001f, 0.00001f), VelriviaGame.Random(-0.00001f, 0.00001f)), VelriviaGame.Random(-0.005f, 0.005f), 1000, 1000);
 			}
 			// Returning true lets Farseer resolve the contact as a normal collision; the shell is
 			// only flagged dead here, so removal happens wherever dead is checked.

@@ -204,8 +204,8 @@ namespace Tanx
 			// engine particles
 			Vector2 perpPush = new Vector2(-push.Vector.Y, push.Vector.X);
 			// Random sideways offset makes dust spread across the track width.
-			perpPush *= (float)VelriviaGame.Random(-1, 1);
-			TanxGame.particles.Add("dust", perpPush * 10 + bod.Position - push.Vector * 30, new Vector2(0.1f, 0.1f), (float)VelriviaGame.Random(0, MathHelper.TwoPi), perpPush * 0.01f + push.Vector * -0.05f + new Vector2((float)VelriviaGame.Random(-0.05f, 0.05f), (float)VelriviaGame.Random(-0.05f, 0.05f)), new Vector2((float)VelriviaGame.Random(-0.00001f, 0.00001f), (float)VelriviaGame.Random(-0.00001f, 0.00001f)), (float)VelriviaGame.Random(-0.005f, 0.005f), 500, 2000);
+			perpPush *= VelriviaGame.Random(-1, 1);
+			TanxGame.particles.Add("dust", perpPush * 10 + bod.Position - push.Vector * 30, new Vector2(0.1f, 0.1f), VelriviaGame.Random(0, MathHelper.TwoPi), perpPush * 0.01f + push.Vector * -0.05f + new Vector2(VelriviaGame.Random(-0.05f, 0.05f), VelriviaGame.Random(-0.05f, 0.05f)), new Vector2(VelriviaGame.Random(-0.00001f, 0.00001f), VelriviaGame.Random(-0.00001f, 0.00001f)), VelriviaGame.Random(-0.005f, 0.005f), 500, 2000);
 
             // aim
 			aim.Target = new Vector2(pad.ThumbSticks.Right.X, pad.ThumbSticks.Right.Y);

@@ -103,7 +103,7 @@ namespace Tanx {
         }
 
         private Actor MakeNewBox() {
-            Vector2 loc = new Vector2 (Random((float)Width), Random((float)Height));
+            Vector2 loc = new Vector2 (Random(Width), Random(Height));
             float width = Random(50f,100f);
             float height = Random(50f,100f);
             float mass = 0.5f;
@@ -206,7 +206,7 @@ namespace Tanx {
             // seed 0.5 and 10 ms frames, 50 updates bring it to 0.0, which is not yet ready; the
             // 51st update brings it to -0.01, which is ready.
             val = Math.Max(-1, val - (float)gameTime.ElapsedGameTime.TotalSeconds);
-            ready = val < 0 ? true : false;
+            ready = val < 0;
             return ready;
         }
         public float Reset() {

@@ -35,10 +35,10 @@ namespace Tanx.Projectiles
 			// random spread and spin.
 			for (int i = 0; i < 3; i++)
 			{
-				TanxGame.particles.Add("flare", projectile.Position, new Vector2(.2f, .2f), (float)VELRIVIA.VelriviaGame.Random(0, MathHelper.TwoPi),
-					 projectile.LinearVelocity * .0002f + new Vector2((float)VELRIVIA.VelriviaGame.Random(-0.05f, 0.05f), (float)VELRIVIA.VelriviaGame.Random(-0.05f, 0.05f)), 
-					 new Vector2((float)VELRIVIA.VelriviaGame.Random(-0.00001f, 0.00001f), (float)VELRIVIA.VelriviaGame.Random(-0.00001f, 0.00001f)), 
-					 (float)VELRIVIA.VelriviaGame.Random(-0.005f, 0.005f), 1000, 1000);
+				TanxGame.particles.Add("flare", projectile.Position, new Vector2(.2f, .2f), VELRIVIA.VelriviaGame.Random(0, MathHelper.TwoPi),
+					 projectile.LinearVelocity * .0002f + new Vector2(VELRIVIA.VelriviaGame.Random(-0.05f, 0.05f), VELRIVIA.VelriviaGame.Random(-0.05f, 0.05f)), 
+					 new Vector2(VELRIVIA.VelriviaGame.Random(-0.00001f, 0.00001f), VELRIVIA.VelriviaGame.Random(-0.00001f, 0.00001f)), 
+					 VELRIVIA.VelriviaGame.Random(-0.005f, 0.005f), 1000, 1000);
 			}
 
 			return true;

@@ -21,7 +21,7 @@ namespace Tanx.Projectiles
             {
                 // Sparks inherit a small fraction of the body's velocity plus random jitter, and
                 // spin at random.
-                TanxGame.particles.Add("flare", bod.Position, new Vector2(0.2f, 0.2f), (float)VelriviaGame.Random(0,MathHelper.TwoPi), bod.LinearVelocity * 0.0002f + new Vector2((float)VelriviaGame.Random(-0.05f, 0.05f), (float)VelriviaGame.Random(-0.05f, 0.05f)), new Vector2((float)VelriviaGame.Random(-0.00001f, 0.00001f), (float)VelriviaGame.Random(-0.00001f, 0.00001f)), (float)VelriviaGame.Random(-0.005f,0.005f), 1000, 1000);
+                TanxGame.particles.Add("flare", bod.Position, new Vector2(0.2f, 0.2f), VelriviaGame.Random(0,MathHelper.TwoPi), bod.LinearVelocity * 0.0002f + new Vector2(VelriviaGame.Random(-0.05f, 0.05f), VelriviaGame.Random(-0.05f, 0.05f)), new Vector2(VelriviaGame.Random(-0.00001f, 0.00001f), VelriviaGame.Random(-0.00001f, 0.00001f)), VelriviaGame.Random(-0.005f,0.005f), 1000, 1000);
             }
             return true;
         }

@@ -169,7 +169,7 @@ namespace Tanx.Weapons
             new Projectile(owner.Simulator, location, 5f, 3f, kinetic + direction * velocity);
             for (int i = 0; i < 20; i++)
             {
-                TanxGame.particles.Add("flare", location, new Vector2(0.1f, 0.1f), (float)VelriviaGame.Random(0, MathHelper.TwoPi), kinetic * 0.002f + direction * 0.05f + new Vector2((float)VelriviaGame.Random(-0.05f, 0.05f), (float)VelriviaGame.Random(-0.05f, 0.05f)), new Vector2((float)VelriviaGame.Random(-0.00001f, 0.00001f), (float)VelriviaGame.Random(-0.00001f, 0.00001f)), (float)VelriviaGame.Random(-0.005f, 0.005f), 1000, 1000, Color.White);
+                TanxGame.particles.Add("flare", location, new Vector2(0.1f, 0.1f), VelriviaGame.Random(0, MathHelper.TwoPi), kinetic * 0.002f + direction * 0.05f + new Vector2(VelriviaGame.Random(-0.05f, 0.05f), VelriviaGame.Random(-0.05f, 0.05f)), new Vector2(VelriviaGame.Random(-0.00001f, 0.00001f), VelriviaGame.Random(-0.00001f, 0.00001f)), VelriviaGame.Random(-0.005f, 0.005f), 1000, 1000, Color.White);
             }
         }
     }
@@ -199,7 +199,7 @@ namespace Tanx.Weapons
             new Projectile(owner.Simulator, location, 5f, 0.1f, kinetic + direction * velocity);
             for (int i = 0; i < 10; i++)
             {
-                TanxGame.particles.Add("dust", location, new Vector2(0.1f, 0.1f), (float)VelriviaGame.Random(0, MathHelper.TwoPi), kinetic * 0.002f + direction * 0.05f + new Vector2((float)VelriviaGame.Random(-0.05f, 0.05f), (float)VelriviaGame.Random(-0.05f, 0.05f)), new Vector2((float)VelriviaGame.Random(-0.00001f, 0.00001f), (float)VelriviaGame.Random(-0.00001f, 0.00001f)), (float)VelriviaGame.Random(-0.005f, 0.005f), 1000, 1000, Color.DarkSlateGray);
+                TanxGame.particles.Add("dust", location, new Vector2(0.1f, 0.1f), VelriviaGame.Random(0, MathHelper.TwoPi), kinetic * 0.002f + direction * 0.05f + new Vector2(VelriviaGame.Random(-0.05f, 0.05f), VelriviaGame.Random(-0.05f, 0.05f)), new Vector2(VelriviaGame.Random(-0.00001f, 0.00001f), VelriviaGame.Random(-0.00001f, 0.00001f)), VelriviaGame.Random(-0.005f, 0.005f), 1000, 1000, Color.DarkSlateGray);
             }
         }
     }
