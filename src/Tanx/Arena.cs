@@ -155,29 +155,29 @@ namespace Tanx
         {
             spawns = new List<Spawn>();
             Vector2 spawnPos = center;
-            Spawn center_spawn = new Spawn(sim, spawnPos, 35);
-            spawns.Add(center_spawn);
-            TanxGame.populus.Add(center_spawn);
+            Spawn spawn = new Spawn(sim, spawnPos, 35);
+            spawns.Add(spawn);
+            TanxGame.populus.Add(spawn);
 
             spawnPos = new Vector2(VelriviaGame.Width * .25f, VelriviaGame.Height * .25f);
-            center_spawn = new Spawn(sim, spawnPos, 35);
-            spawns.Add(center_spawn);
-            TanxGame.populus.Add(center_spawn);
+            spawn = new Spawn(sim, spawnPos, 35);
+            spawns.Add(spawn);
+            TanxGame.populus.Add(spawn);
 
             spawnPos = new Vector2(VelriviaGame.Width * .75f, VelriviaGame.Height * .25f);
-            center_spawn = new Spawn(sim, spawnPos, 35);
-            spawns.Add(center_spawn);
-            TanxGame.populus.Add(center_spawn);
+            spawn = new Spawn(sim, spawnPos, 35);
+            spawns.Add(spawn);
+            TanxGame.populus.Add(spawn);
 
             spawnPos = new Vector2(VelriviaGame.Width * .25f, VelriviaGame.Height * .75f);
-            center_spawn = new Spawn(sim, spawnPos, 35);
-            spawns.Add(center_spawn);
-            TanxGame.populus.Add(center_spawn);
+            spawn = new Spawn(sim, spawnPos, 35);
+            spawns.Add(spawn);
+            TanxGame.populus.Add(spawn);
 
             spawnPos = new Vector2(VelriviaGame.Width * .75f, VelriviaGame.Height * .75f);
-            center_spawn = new Spawn(sim, spawnPos, 35);
-            spawns.Add(center_spawn);
-            TanxGame.populus.Add(center_spawn);
+            spawn = new Spawn(sim, spawnPos, 35);
+            spawns.Add(spawn);
+            TanxGame.populus.Add(spawn);
         }
 
         private void MakeWalls()
